@@ -68,7 +68,7 @@ namespace Tester
                     byte[] data = listener.Receive(ref remoteIpEndPoint);
 
                     macAddress = remoteIpEndPoint.ToString();
-                    remoteHostIP = macAddress.Substring(0, macAddress.Length - 5);
+                    remoteHostIP = remoteIpEndPoint.Address.ToString();
 
                     // Only 260-byte datagrams count as scales. All other senders go to CompLan.
                     if (data.Length == 260)
