@@ -36,7 +36,7 @@ namespace Tester
             }
             catch
             {
-                return null;
+                throw;
             }
         }
 
@@ -46,27 +46,33 @@ namespace Tester
             // The Bitmap keeps the source file locked until it is disposed, so the result is saved
             // under a different name.
             Bitmap img = new Bitmap(SourceFile);
-            // SourceFile must contain a dot, or Insert throws. Example: "c:\img\a.png" becomes
-            // "c:\img\arotation.png".
-            string SaveFile = SourceFile.Insert(SourceFile.LastIndexOf("."), "rotation");
-            string ExtName = SourceFile.Substring(SourceFile.LastIndexOf(".") + 1);
-            //旋转
-            img = KiRotate90(img, Rotation);
-            //保存
-            switch (ExtName.ToLower())
+            try
             {
-                case "bmp":
-                    img.Save(SaveFile, System.Drawing.Imaging.ImageFormat.Bmp);
-                    break;
-                case "gif":
-                    img.Save(SaveFile, System.Drawing.Imaging.ImageFormat.Gif);
-                    break;
-                // Any extension other than bmp or gif, png included, is saved as JPEG data.
-                default:
-                    img.Save(SaveFile, System.Drawing.Imaging.ImageFormat.Jpeg);
-                    break;
+                // SourceFile must contain a dot, or Insert throws. Example: "c:\img\a.png" becomes
+                // "c:\img\arotation.png".
+                string SaveFile = SourceFile.Insert(SourceFile.LastIndexOf("."), "rotation");
+                string ExtName = SourceFile.Substring(SourceFile.LastIndexOf(".") + 1);
+                //旋转
+                img = KiRotate90(img, Rotation);
+                //保存
+                switch (ExtName.ToLower())
+                {
+                    case "bmp":
+                        img.Save(SaveFile, System.Drawing.Imaging.ImageFormat.Bmp);
+                        break;
+                    case "gif":
+                        img.Save(SaveFile, System.Drawing.Imaging.ImageFormat.Gif);
+                        break;
+                    // Any extension other than bmp or gif, png included, is saved as JPEG data.
+                    default:
+                        img.Save(SaveFile, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        break;
+                }
             }
-            img.Dispose();
+            finally
+            {
+                img.Dispose();
+            }
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Tester
             Boolean findTime = false;
             int count = 0;
             UdpClient listener = null;
-            StreamWriter writer;
+            StreamWriter writer = null;
 
             try
             {
@@ -57,14 +57,21 @@ namespace Tester
                 // reaches 5 and the receive loop is skipped.
                 while ((listener.Available == 0) && (count < 5))
                 {
-                    ++count;
                     Thread.Sleep(2000);
+                    if (listener.Available == 0)
+                    {
+                        ++count;
+                    }
                 }
-                // Scanning stops as soon as a sender repeats within its own list. Receive blocks
-                // until a datagram arrives.
+                // Scanning stops as soon as a sender repeats within its own list, or when no
+                // datagram has come for 10 s.
                 while ((!findTime && (count < 5)))
                 {
                     string ARPResult = String.Empty;
+                    if (!listener.Client.Poll(10000000, SelectMode.SelectRead))
+                    {
+                        break;
+                    }
                     byte[] data = listener.Receive(ref remoteIpEndPoint);
 
                     macAddress = remoteIpEndPoint.ToString();
@@ -124,6 +131,10 @@ namespace Tester
             }
             catch (Exception ex)
             {
+                if (writer != null)
+                {
+                    writer.Close();
+                }
                  writer = new StreamWriter(FilePath, true,Encoding.Default);
                 writer.WriteLine("{0}", ex.Message);
                 bResult = false;

@@ -23,6 +23,7 @@ public class ScaleTests
                 client.Send(new byte[length], length, new IPEndPoint(IPAddress.Loopback, 6000));
             }
         }
+        Assert.True(listening.Wait(30000), "StartListener did not return");
         return listening.Result;
     }
 
@@ -37,6 +38,10 @@ public class ScaleTests
         string file = NewFile();
         Assert.True(Listen(file, 260, "127.0.0.2", "127.0.0.3", "127.0.0.2"));
         Assert.Equal("127.0.0.2\n127.0.0.3\n", File.ReadAllText(file).Replace("\r\n", "\n"));
+        // Scales that send only once: the scan ends once nothing more comes.
+        file = NewFile();
+        Assert.True(Listen(file, 260, "127.0.0.5", "127.0.0.6"));
+        Assert.Equal("127.0.0.5\n127.0.0.6\n", File.ReadAllText(file).Replace("\r\n", "\n"));
     }
 
     [Fact]
