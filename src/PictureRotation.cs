@@ -12,10 +12,9 @@ namespace Tester
         {
             try
             {
-                int ro = Rotation;
                 // 0 to 3 are clockwise quarter turns. Any other value leaves the image as it is.
                 // RotateFlip changes this bitmap in place.
-                switch (ro)
+                switch (Rotation)
                 {
                     case 0:
                         img.RotateFlip(RotateFlipType.RotateNoneFlipNone);

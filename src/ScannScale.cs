@@ -24,8 +24,6 @@ namespace Tester
         {
             bool bResult = false;
             string remoteHostIP = string.Empty;
-            string macAddress = string.Empty;
-            string CompuIp = string.Empty;
             string arpResult = string.Empty;
             Boolean findTime = false;
             int count = 0;
@@ -67,14 +65,12 @@ namespace Tester
                 // datagram has come for 10 s.
                 while ((!findTime && (count < 5)))
                 {
-                    string ARPResult = String.Empty;
                     if (!listener.Client.Poll(10000000, SelectMode.SelectRead))
                     {
                         break;
                     }
                     byte[] data = listener.Receive(ref remoteIpEndPoint);
 
-                    macAddress = remoteIpEndPoint.ToString();
                     remoteHostIP = remoteIpEndPoint.Address.ToString();
 
                     // Only 260-byte datagrams count as scales. All other senders go to CompLan.
@@ -163,7 +159,6 @@ namespace Tester
             {
                 System.Net.IPHostEntry ip = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName());
 
-                System.Net.IPAddress[] ips = ip.AddressList;
                 // inet_addr returns the address in network byte order, which is what SendARP
                 // takes.
                 int DestIP = inet_addr(RemoteIP);				//目标主机IP地址
