@@ -48,8 +48,7 @@ namespace Tester
                 // The file was deleted above, so append mode starts with an empty file.
                 FileStream fs = new FileStream(FilePath,FileMode.Append);
 
-                writer = new StreamWriter(fs, Encoding.Default
-                    );
+                writer = new StreamWriter(fs, Encoding.Default);
 
                 // This waits up to 5 × 2 s = 10 s for the first datagram. If none arrives, count
                 // reaches 5 and the receive loop is skipped.
