@@ -25,7 +25,7 @@ namespace Tester
             bool bResult = false;
             string remoteHostIP = string.Empty;
             string arpResult = string.Empty;
-            Boolean findTime = false;
+            Boolean senderRepeated = false;
             int count = 0;
             UdpClient listener = null;
             StreamWriter writer = null;
@@ -62,7 +62,7 @@ namespace Tester
                 }
                 // Scanning stops as soon as a sender repeats within its own list, or when no
                 // datagram has come for 10 s.
-                while ((!findTime && (count < 5)))
+                while ((!senderRepeated && (count < 5)))
                 {
                     if (!listener.Client.Poll(10000000, SelectMode.SelectRead))
                     {
@@ -83,7 +83,7 @@ namespace Tester
                         }
                         else
                         {
-                            findTime = true;
+                            senderRepeated = true;
                         }
                         
                     }
@@ -101,7 +101,7 @@ namespace Tester
                         }
                         else
                         {
-                            findTime = true;
+                            senderRepeated = true;
                         }
                     }
                 }

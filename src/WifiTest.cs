@@ -42,16 +42,16 @@ namespace Tester
                     Wlan.WlanAvailableNetwork[] WNetworks = wlanInterface.GetAvailableNetworkList(0);
                     // There is one entry per network per interface, so the same SSID can appear
                     // more than once.
-                    foreach (Wlan.WlanAvailableNetwork WLANName in WNetworks)
+                    foreach (Wlan.WlanAvailableNetwork WNetwork in WNetworks)
                     {
                         WIFISSID WNetworksID = new WIFISSID();
                         WNetworksID.wlanInterface = wlanInterface;
 
                         // The Native Wifi API reports quality as a percentage from 0 to 100.
-                        WNetworksID.wlanSignalQuality = (int)WLANName.wlanSignalQuality;
-                        WNetworksID.SSID = GetStringForSSID(WLANName.dot11Ssid);
-                        WNetworksID.dot11DefaultAuthAlgorithm = WLANName.dot11DefaultAuthAlgorithm.ToString();
-                        WNetworksID.dot11DefaultCipherAlgorithm = WLANName.dot11DefaultCipherAlgorithm.ToString();
+                        WNetworksID.wlanSignalQuality = (int)WNetwork.wlanSignalQuality;
+                        WNetworksID.SSID = GetStringForSSID(WNetwork.dot11Ssid);
+                        WNetworksID.dot11DefaultAuthAlgorithm = WNetwork.dot11DefaultAuthAlgorithm.ToString();
+                        WNetworksID.dot11DefaultCipherAlgorithm = WNetwork.dot11DefaultCipherAlgorithm.ToString();
                         this.ssids.Add(WNetworksID);
                     }
                 }
