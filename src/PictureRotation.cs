@@ -10,33 +10,26 @@ namespace Tester
         //图片翻转
         public static Bitmap KiRotate90(Bitmap img, int Rotation)
         {
-            try
+            // 0 to 3 are clockwise quarter turns. Any other value leaves the image as it is.
+            // RotateFlip changes this bitmap in place.
+            switch (Rotation)
             {
-                // 0 to 3 are clockwise quarter turns. Any other value leaves the image as it is.
-                // RotateFlip changes this bitmap in place.
-                switch (Rotation)
-                {
-                    case 0:
-                        img.RotateFlip(RotateFlipType.RotateNoneFlipNone);
-                        break;
-                    case 1:
-                        img.RotateFlip(RotateFlipType.Rotate90FlipNone);
-                        break;
-                    case 2:
-                        img.RotateFlip(RotateFlipType.Rotate180FlipNone);
-                        break;
-                    case 3:
-                        img.RotateFlip(RotateFlipType.Rotate270FlipNone);
-                        break;
-                    default:
-                        break;
-                }
-                return img;
+                case 0:
+                    img.RotateFlip(RotateFlipType.RotateNoneFlipNone);
+                    break;
+                case 1:
+                    img.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                    break;
+                case 2:
+                    img.RotateFlip(RotateFlipType.Rotate180FlipNone);
+                    break;
+                case 3:
+                    img.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                    break;
+                default:
+                    break;
             }
-            catch
-            {
-                throw;
-            }
+            return img;
         }
 
         //图片旋转
